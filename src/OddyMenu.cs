@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class OddyMenu : MonoBehaviour {
+public int direction;
+PrisonerAnimationSheet animation_script;
+
+public virtual void  Start (){
+	// Starts moving with direction 1; each flip multiplies it by -1.
+	direction = 1;
+	animation_script = (PrisonerAnimationSheet)gameObject.GetComponent( "PrisonerAnimationSheet");
+	animation_script.SetAnimation("move");
+	StartCoroutine(ChangeDirection());
+}
+
+public virtual IEnumerator ChangeDirection (){
+	while(true){
+		yield return new WaitForSeconds(20);
+		direction *= -1;
+		Vector3 newScale;
+		var flippedX = transform.localScale.x * -1;
+		Vector3 oldScale;
+		var scale = oldScale = transform.localScale;
+		float newX;
+		scale.x = newX = flippedX;
+		
+		transform.localScale = newScale = scale;
+
+	}
+}
+
+public virtual void  Update (){
+	// Moves only while the current frame is below 3 or above 19, at 2 units per second scaled by
+	// direction (1 or -1).
+	if(animation_script.GetCurrentFrame() < 3 || animation_script.GetCurrentFrame() > 19)
+		transform.position = transform.position - transform.right * 2 * direction * Time.deltaTime;
+}
+
+public virtual void  Main (){}
+}

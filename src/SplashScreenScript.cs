@@ -1,0 +1,23 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SplashScreenScript : MonoBehaviour
+{
+	public string next_level;
+	
+	private float t;
+	public virtual void Awake () 
+	{
+		// load next level after 3 seconds
+		Invoke("NextLevel",3.0f);
+	}
+	
+	public virtual void NextLevel()
+	{				
+		// start fading out
+		GameObject fader = GameObject.Find("ScreenFader");
+		// Sends the fixed "MainMenu" scene name; next_level is not used here.
+		fader.SendMessage("FadeOutAndChangeScene","MainMenu");  
+	}
+	
+}
