@@ -113,9 +113,8 @@ public class CatapultCog : MonoBehaviour
     {
         if (transform.position.y < smog.collider.transform.position.y)
         {
-            // This compares a Transform with the component itself, so the check is never true and
-            // the player is not detached here.
-            if (GlobalInstances.instance.mouse.transform.parent == this)
+            // A mouse holding the gear is detached first, so it is not destroyed with the gear.
+            if (GlobalInstances.instance.mouse.transform.parent == transform)
             {
                 GlobalInstances.instance.mouse.transform.parent = null;
             }

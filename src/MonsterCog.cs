@@ -18,6 +18,16 @@ public class MonsterCog : MonoBehaviour
         animation_script = (BigBugAnimationScript)GetComponentInChildren(typeof(BigBugAnimationScript));
     }
 
+    public virtual void OnTriggerEnter(Collider other)
+    {
+        // The mouse coming in opens the mouth, which holds on its last frame until it leaves.
+        if (state == "still" && other.gameObject == mouse)
+        {
+            state = "openmouth";
+            animation_script.SetAnimation("openmouth");
+        }
+    }
+
     public virtual void OnTriggerExit(Collider other)
     {
         // Only leaving the trigger with the mouth open closes it; the state goes back to "still"

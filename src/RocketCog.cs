@@ -148,9 +148,8 @@ public class RocketCog : MonoBehaviour
     {
         if (transform.position.y < smog.collider.transform.position.y)
         {
-            // This compares a Transform with the component, so it never matches and the player is
-            // not detached first.
-            if (GlobalInstances.instance.mouse.transform.parent == this)
+            // A mouse holding the gear is detached first, so it is not destroyed with the gear.
+            if (GlobalInstances.instance.mouse.transform.parent == transform)
             {
                 GlobalInstances.instance.mouse.transform.parent = null;
             }

@@ -30,6 +30,11 @@ public class SpriteAnimationSheet : MonoBehaviour {
 		vertical_mirror = mirror;	
 	}
 	
+	// Subclasses choose their frames by animation name
+	public virtual void SetAnimation( object anim )
+	{
+	}
+	
 	public virtual int GetCurrentFrame()
 	{
 		return anim_index;
