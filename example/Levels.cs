@@ -120,7 +120,7 @@ public static class Levels
         GameObject mouse = Obj("Mouse");
         mouse.AddComponent<Renderer>();
         MouseAnimationScript anim = mouse.AddComponent<MouseAnimationScript>();
-        anim.still_anim = Frames("still", 1);
+        anim.still_anim = Frames("still", 4);
         anim.jump_anim = Frames("jump", 11);
         anim.land_anim = Frames("land", 4);
         anim.teleport_anim = Frames("teleport", 1);

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,14 @@ public class GameOverTellGeosophic : MonoBehaviour
 
 	public virtual void SetNickname(string nickname)
 	{
+		this.StartCoroutine(this.AskNickname(nickname));
+	}
+
+	public virtual IEnumerator AskNickname(string nickname)
+	{
+		// The reply comes in a later frame, as the service's does, so the game-over screen is done
+		// with the keyboard that asked before a reply opens another.
+		yield return null;
 		// The service gives back the nickname when granted, another proposal when it is taken, and
 		// null when it can't be reached.
 		string granted = GeosophicSDK.SetNickname(nickname);
