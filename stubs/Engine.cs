@@ -102,7 +102,8 @@ namespace UnityEngine
             Physics(Time.deltaTime);
             Each("Update");
             RunInvokes();
-            foreach (Routine r in routines.ToList().Where(r => r.frame < frame && r.due <= Time.time && r.behaviour.gameObject.activeInHierarchy))
+            routines.RemoveAll(r => !r.behaviour);
+            foreach (Routine r in routines.Where(r => r.frame < frame && r.due <= Time.time && r.behaviour.gameObject.activeInHierarchy).ToList())
             {
                 routines.Remove(r);
                 Resume(r);
@@ -306,16 +307,8 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in Bases(c.GetType()).SelectMany(t => t.GetFields(flags)))
                 {
-                    object v = f.GetValue(c);
-                    Object o = v as Object;
-                    if (o != null && map.ContainsKey(o)) f.SetValue(c, map[o]);
-                    Object[] array = v as Object[];
-                    if (array != null && array.Any(e => e != null && map.ContainsKey(e)))
-                    {
-                        Array a = (Array)array.Clone();
-                        for (int i = 0; i < a.Length; i++) if (array[i] != null && map.ContainsKey(array[i])) a.SetValue(map[array[i]], i);
-                        f.SetValue(c, a);
-                    }
+                    Object o = f.GetValue(c) as Object;
+                    if (!ReferenceEquals(o, null) && map.ContainsKey(o)) f.SetValue(c, map[o]);
                 }
             }
             if (position.HasValue) copy.transform.position = position.Value;
@@ -406,7 +399,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Space, Escape, Return, Z, JoystickButton0, JoystickButton1 }
+    public enum KeyCode { Space, Escape, Z, JoystickButton0, JoystickButton1 }
 
     /// <summary>Mouse, touches and keys, set by the host for one frame; positions from the bottom left.</summary>
     public static class Input

@@ -342,4 +342,32 @@ public class GameTests : Play
         Assert.Equal(1, stats.total_prisonersFreed);
         Assert.Equal(PlayerPrefs.GetFloat("TotalWallClimb"), stats.total_wallclimb);
     }
+
+    /// <summary>Calls the keyboard or gamepad handler each frame, as a desktop or console build would.</summary>
+    class Pad : MonoBehaviour
+    {
+        public bool stick;
+        void Update()
+        {
+            PlayerScript p = gameObject.GetComponent<PlayerScript>();
+            if (stick) p.HandleGameStick(); else p.HandleInputPC();
+        }
+    }
+
+    [Fact]
+    public void KeysAndAGamepadJumpAndDoubleJumpWhenCalled()
+    {
+        foreach (KeyCode key in new[] { KeyCode.Space, KeyCode.JoystickButton0 })
+        {
+            PlayerScript mouse = Game();
+            mouse.gameObject.AddComponent<Pad>().stick = key != KeyCode.Space;
+            Assert.True(Until(() => mouse.transform.parent != null, 4));
+            Engine.Key(key);
+            Assert.Null(mouse.transform.parent);
+            Assert.Equal(PlayerScript.JUMPING, mouse.state);
+            Engine.Key(key);
+            Assert.Equal(mouse.DOUBLE_JUMP_VELOCITY, mouse.rigidbody.velocity.y, 1);
+            Assert.True(mouse.IsTired());
+        }
+    }
 }
