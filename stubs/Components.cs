@@ -72,7 +72,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public AudioClip clip;
         public bool isPlaying;
         /// <summary>The clips PlayOneShot played, in order (the host reads them).</summary>
         public List<AudioClip> oneShots = new List<AudioClip>();

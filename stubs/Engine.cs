@@ -296,7 +296,7 @@ namespace UnityEngine
         }
 
         /// <summary>Clones a whole object tree, pointing references inside it at the clones, and wakes it.</summary>
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -311,8 +311,8 @@ namespace UnityEngine
                     if (!ReferenceEquals(o, null) && map.ContainsKey(o)) f.SetValue(c, map[o]);
                 }
             }
-            if (position.HasValue) copy.transform.position = position.Value;
-            if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             Wake(copy);
             return map[original];
         }

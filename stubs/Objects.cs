@@ -33,7 +33,6 @@ namespace UnityEngine
         internal Object Copy() { Object o = (Object)MemberwiseClone(); o.id = ++next_id; return o; }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
         public static void Destroy(Object o) { if (o) Engine.destroy_list.Add(o); }
         public static Object FindObjectOfType(Type type)
         {
@@ -60,7 +59,6 @@ namespace UnityEngine
             Engine.scene.Add(this);
         }
 
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
             get { return !destroyed && !prefab && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
