@@ -63,9 +63,11 @@ public class CatapultCog : MonoBehaviour
 
             mouse_script.ChangeState(PlayerScript.CATAPULTING);
 
-            // This runs every frame while held and not animating, so several Catapult calls can be
-            // queued before the animation starts.
-            Invoke("Catapult", 0.25f);
+            // This runs every frame while held and not animating; one Catapult call is queued at a time.
+            if (!IsInvoking("Catapult"))
+            {
+                Invoke("Catapult", 0.25f);
+            }
         }
     }
 

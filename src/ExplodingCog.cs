@@ -21,8 +21,8 @@ public class ExplodingCog : MonoBehaviour
 
     public virtual void Update()
     {
-        // Update runs every frame while held, so Explode is queued again each frame with a fresh
-        // whole-number delay of 1 to 4 s; the first one to fire wins.
+        // While held, one Explode is queued with a whole-number delay of 1 to 4 s; letting go
+        // cancels it.
         if (transform.childCount != 0)
         {
             if (!audio.isPlaying)
@@ -30,7 +30,10 @@ public class ExplodingCog : MonoBehaviour
                 audio.Play();
             }
 
-            Invoke("Explode", UnityEngine.Random.Range(1, 5));
+            if (!IsInvoking("Explode"))
+            {
+                Invoke("Explode", UnityEngine.Random.Range(1, 5));
+            }
         }
         else
         {
@@ -38,6 +41,7 @@ public class ExplodingCog : MonoBehaviour
             {
                 audio.Stop();
             }
+            CancelInvoke("Explode");
         }
     }
 
@@ -53,9 +57,7 @@ public class ExplodingCog : MonoBehaviour
             mouse.transform.parent = null;
             mouse.rigidbody.isKinematic = false;
 
-            // Integer Range gives -5..4 per axis; a (0,0) draw normalizes to zero, so the fling
-            // speed can be 0 instead of 50.
-            var __random_vel__ = new Vector3(UnityEngine.Random.Range(-5, 5), UnityEngine.Random.Range(-5, 5), 0);
+            var __random_vel__ = new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f), 0);
 
             mouse.rigidbody.velocity = __random_vel__.normalized * 50;
 

@@ -126,13 +126,13 @@ public class GameOver : MonoBehaviour
 		this.tell_geosophic = GameObject.Find("GameOverTellGeosophic");
 		this.previous_username = PlayerPrefs.GetString("Playername", "Nobody");
 		// A new high score is saved and announced after a delay. Otherwise the score is sent
-		// online only if a nickname other than the default "Nobody" exists.
+		// online only if online scores are on and a nickname other than the default "Nobody" exists.
 		if (this.final_score > PlayerPrefs.GetInt("Highscore", 0))
 		{
 			PlayerPrefs.SetInt("Highscore", this.final_score);
 			this.Invoke("NewHighScore", 0.5f);
 		}
-		else if ((bool) this.tell_geosophic && this.previous_username != "Nobody")
+		else if (this.use_online_scores && (bool) this.tell_geosophic && this.previous_username != "Nobody")
 		{
 			this.tell_geosophic.SendMessage("SendScore");
 		}

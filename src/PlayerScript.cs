@@ -786,7 +786,7 @@ public class PlayerScript : MonoBehaviour {
 		
 		if(classicControlOn)
 		{
-			if(Input.GetKeyDown(KeyCode.JoystickButton0))
+			if(Input.GetKey(KeyCode.JoystickButton0))
 				Grab();
 			else
 				Jump();

@@ -16,8 +16,7 @@ public class SplashScreenScript : MonoBehaviour
 	{				
 		// start fading out
 		GameObject fader = GameObject.Find("ScreenFader");
-		// Sends the fixed "MainMenu" scene name; next_level is not used here.
-		fader.SendMessage("FadeOutAndChangeScene","MainMenu");  
+		fader.SendMessage("FadeOutAndChangeScene",next_level);  
 	}
 	
 }

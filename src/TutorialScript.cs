@@ -42,11 +42,12 @@ public class TutorialScript : MonoBehaviour {
 		changeMessage = false;
 		
 		// The tutorial runs only while the "tutorial" key is 1, its default; otherwise both
-		// objects are destroyed.
+		// objects are destroyed and the game keeps its speed.
 		if(PlayerPrefs.GetInt("tutorial",1) == 0)
 		{			
 			Destroy(tutorialGUI.gameObject);
 			Destroy(gameObject);
+			return;
 		}
 		else
 		{

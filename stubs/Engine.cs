@@ -415,6 +415,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key.ToString().ToLower()); }
         public static bool GetKeyDown(string key) { return keys.Contains(key); }
         public static bool GetKey(string key) { return keys.Contains(key); }
+        public static bool GetKey(KeyCode key) { return GetKey(key.ToString().ToLower()); }
 
         internal static void Press(float x, float y)
         {

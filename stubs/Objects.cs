@@ -158,6 +158,8 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invocation { behaviour = this, method = method, due = Time.time + delay, rate = rate });
         }
+        public bool IsInvoking(string method) { return Engine.invokes.Exists(i => i.behaviour == this && i.method == method); }
+        public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.behaviour == this && i.method == method); }
         public void StartCoroutine(IEnumerator routine) { Engine.Resume(new Engine.Routine { behaviour = this, routine = routine }); }
         public static void print(object message) { Debug.Log(message); }
     }

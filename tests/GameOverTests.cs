@@ -48,4 +48,16 @@ public class GameOverTests : Play
         Engine.Run(0.04f);
         Assert.Equal("Sorry, can't update nickname online now,\nwill try again later!", Text("Wisdom"));
     }
+
+    [Fact]
+    public void AnOrdinaryScoreIsSentOnlineOnlyWithOnlineScoresOn()
+    {
+        PlayerPrefs.SetString("Playername", "Dan");
+        PlayerPrefs.SetInt("Highscore", 1000000);
+        PlayerPrefs.SetInt("onlineScores", 0);
+        Game();
+        Assert.True(Until(() => GameObject.Find("TotalScore"), 60));
+        GeosophicSDK.ShowLeaderboard(0);
+        Assert.DoesNotContain("  Dan 1000000", Engine.log);
+    }
 }

@@ -62,19 +62,24 @@ public class GearTests : Play
     }
 
     [Fact]
-    public void MouseOnARocketSinkingInTheSmogStaysToDieThere()
+    public void MouseOnASpecialGearSinkingInTheSmogStaysToDieThere()
     {
-        PlayerScript player = Game();
-        Assert.True(Until(() => !player.IsTired(), 5));
-        GameObject mouse = player.gameObject, smog = GameObject.Find("Smog");
-        GameObject rocket = Place(Rocket, new Vector3(0, smog.transform.position.y + 6, 0));
-        mouse.transform.parent = rocket.transform;
-        mouse.rigidbody.isKinematic = true;
-        Assert.True(Until(() => !rocket, 2));
-        Assert.True(mouse);
-        Assert.Null(mouse.transform.parent);
-        Assert.True(Until(() => GameObject.Find("TotalScore"), 5));
-        Assert.True(player.IsDead());
+        foreach (int kind in new[] { Catapult, Rocket, Teleport })
+        {
+            PlayerScript player = Game();
+            Assert.True(Until(() => !player.IsTired(), 5));
+            GameObject mouse = player.gameObject, smog = GameObject.Find("Smog");
+            GameObject gear = Place(kind, new Vector3(0, smog.transform.position.y + 1, 0));
+            // Seated just before the gear's first smog check, so it can't throw the mouse off first.
+            Engine.Run(0.96f);
+            mouse.transform.parent = kind == Catapult ? gear.transform.Find("Cog") : gear.transform;
+            mouse.rigidbody.isKinematic = true;
+            Assert.True(Until(() => !gear, 0.2f));
+            Assert.True(mouse);
+            Assert.Null(mouse.transform.parent);
+            Assert.True(Until(() => GameObject.Find("TotalScore"), 15));
+            Assert.True(player.IsDead());
+        }
     }
 
     [Fact]
