@@ -178,7 +178,6 @@ public static class Levels
 
     public static void Game()
     {
-        // The tutorial starts before the player, whose Start sets the time scale back to 1 outside training.
         GameObject tutorial_gui = Obj("TutorialGUI");
         TutorialScript tutorial = Script<TutorialScript>(Obj("Tutorial"));
         tutorial.tutorialGUI = tutorial_gui;
