@@ -75,18 +75,17 @@ public class BigBugAnimationScript : MonoBehaviour
     {
         // Which clip just ended is found by comparing array references, so two fields sharing one
         // array would take the first matching branch.
-        Texture[] __switch0 = this.current_anim;
-        if (__switch0 == this.openmouth_anim)
+        if (this.current_anim == this.openmouth_anim)
         {
             // Stepping back one frame keeps the open-mouth clip held on its last frame until
             // another animation is set.
             current_frame--;
         }
-        else if (__switch0 == this.closemouth_anim)
+        else if (this.current_anim == this.closemouth_anim)
         {
             SetAnimation("still");
         }
-        else if (__switch0 == this.chomp_anim)
+        else if (this.current_anim == this.chomp_anim)
         {
             SetAnimation("still");
             // After a chomp the still clip starts at frame 7, not 0; the still array needs at

@@ -44,27 +44,27 @@ public class CameraFollowScript : MonoBehaviour
 
     public virtual void LateUpdate()
     {
-        var __target__ = target;
+        var followed = target;
         if (target == null) { return; }
 
         // While the player hangs from a gear, the gear is followed instead, so its rigidbody
         // velocity drives the zoom.
         if (target.transform.parent != null)
         {
-            __target__ = target.transform.parent.gameObject;
+            followed = target.transform.parent.gameObject;
         }
 
-        var __velocity__ = Mathf.Abs(__target__.rigidbody.velocity.y);
+        var speed = Mathf.Abs(followed.rigidbody.velocity.y);
         // Vertical speed is clamped to 11..30 and used as the camera distance; at rest the camera
         // eases toward 11 units back.
-        __velocity__ = Mathf.Clamp(__velocity__, 11, 30);
-        current_dist = Mathf.Lerp(current_dist, __velocity__, (Time.deltaTime * 2f));
+        speed = Mathf.Clamp(speed, 11, 30);
+        current_dist = Mathf.Lerp(current_dist, speed, (Time.deltaTime * 2f));
 
-        var __point_b__ = new Vector3(__target__.transform.position.x, (__target__.transform.position.y + 2), -current_dist);
+        var point_b = new Vector3(followed.transform.position.x, (followed.transform.position.y + 2), -current_dist);
 
         // A new follow target restarts the blend from the camera's current position, so switching
         // targets pans instead of snapping.
-        if (__target__ != current_target)
+        if (followed != current_target)
         {
             transition_time = 0;
             point_a = transform.position;
@@ -72,21 +72,20 @@ public class CameraFollowScript : MonoBehaviour
 
         if (transition_time < 1)
         {
-            transform.position      = Vector3.Lerp(point_a, __point_b__, transition_time);
+            transform.position      = Vector3.Lerp(point_a, point_b, transition_time);
             transition_time         += (reaction_speed * Time.deltaTime);
         }
         else
         {
-            transform.position      = __point_b__;
+            transform.position      = point_b;
         }
 
         // The shadow mask is kept level with the main camera's height and keeps its own x and z.
-        var __y__                   = Camera.main.transform.position.y;
-        var __smask_pos__           = shadow_mask.position;
-        __smask_pos__.y             = __y__;
+        var mask_pos                = shadow_mask.position;
+        mask_pos.y                  = Camera.main.transform.position.y;
 
-        shadow_mask.position        = __smask_pos__;
-        current_target              = __target__;
+        shadow_mask.position        = mask_pos;
+        current_target              = followed;
     }
 
     public virtual void Main()

@@ -45,16 +45,14 @@ public class CatapultCog : MonoBehaviour
 
             // Each frame the player is pulled a growing fraction correct_t toward the gear's
             // centre x and its lower edge; correct_t reaches 1 after about a second.
-            var __close_mouse_x__   = Mathf.Lerp(mouse.transform.position.x, transform.position.x, correct_t);
-            var __pos_x__           = mouse.transform.position;
-            __pos_x__.x             = __close_mouse_x__;
+            var pos_x               = mouse.transform.position;
+            pos_x.x                 = Mathf.Lerp(mouse.transform.position.x, transform.position.x, correct_t);
 
-            mouse.transform.position = __pos_x__;
-            var __close_mouse_y__   = Mathf.Lerp(mouse.transform.position.y, (transform.position.y - (renderer.bounds.size.y * 0.5f)), correct_t);
-            var __pos_y__           = mouse.transform.position;
-            __pos_y__.y             = __close_mouse_y__;
+            mouse.transform.position = pos_x;
+            var pos_y               = mouse.transform.position;
+            pos_y.y                 = Mathf.Lerp(mouse.transform.position.y, (transform.position.y - (renderer.bounds.size.y * 0.5f)), correct_t);
 
-            mouse.transform.position = __pos_y__;
+            mouse.transform.position = pos_y;
 
             if (correct_t < 1)
             {

@@ -57,9 +57,9 @@ public class ExplodingCog : MonoBehaviour
             mouse.transform.parent = null;
             mouse.rigidbody.isKinematic = false;
 
-            var __random_vel__ = new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f), 0);
+            var random_vel = new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f), 0);
 
-            mouse.rigidbody.velocity = __random_vel__.normalized * 50;
+            mouse.rigidbody.velocity = random_vel.normalized * 50;
 
             Instantiate(explosion_prefab, transform.position, Quaternion.identity);
             mouse_script.ChangeState(PlayerScript.JUMPING);

@@ -31,7 +31,7 @@ public class HalfCog : MonoBehaviour
     {
         // The spin captured at start is the one reversed, so a speed set later on the rigidbody is
         // overwritten.
-        var __velocity_vec__ = rigidbody.angularVelocity;
+        var angular_velocity = rigidbody.angularVelocity;
 
         while (true)
         {
@@ -45,10 +45,10 @@ public class HalfCog : MonoBehaviour
 
             rigidbody.angularDrag = 0;
 
-            __velocity_vec__ *= -1f;
+            angular_velocity *= -1f;
 
 
-            rigidbody.angularVelocity = __velocity_vec__;
+            rigidbody.angularVelocity = angular_velocity;
         }
     }
 

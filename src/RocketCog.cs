@@ -43,8 +43,8 @@ public class RocketCog : MonoBehaviour
             mouse.transform.localPosition       = new Vector3(0, 0.1f, 0.2f);
             mouse.transform.rotation            = Quaternion.identity;
 
-            var __mouser__ = (PlayerScript)mouse.GetComponent("PlayerScript");
-            __mouser__.ChangeState(PlayerScript.MOUNTING);
+            var player_script = (PlayerScript)mouse.GetComponent("PlayerScript");
+            player_script.ChangeState(PlayerScript.MOUNTING);
 
             rigidbody.useGravity = true;
 
@@ -55,21 +55,21 @@ public class RocketCog : MonoBehaviour
         // Until the rockets fire, the ship jitters 0.1 left or right each frame as a shake.
         if (launched && !cforce)
         {
-            var __not_faster_shit__ = UnityEngine.Random.value;
+            var shake = UnityEngine.Random.value;
 
-            if (__not_faster_shit__ > 0.5f)
+            if (shake > 0.5f)
             {
-                __not_faster_shit__ = 0.1f;
+                shake = 0.1f;
             }
             else
             {
-                __not_faster_shit__ = -0.1f;
+                shake = -0.1f;
             }
 
-            var __pos__ = transform.position;
-            __pos__.x = transform.position.x + __not_faster_shit__;
+            var pos = transform.position;
+            pos.x = transform.position.x + shake;
 
-            transform.position = __pos__;
+            transform.position = pos;
         }
     }
 
@@ -82,9 +82,9 @@ public class RocketCog : MonoBehaviour
 
         cforce = (ConstantForce)gameObject.AddComponent(typeof(ConstantForce));
 
-        var __force__ = cforce.force;
-        __force__.y = 50;
-        cforce.force = __force__;
+        var force = cforce.force;
+        force.y = 50;
+        cforce.force = force;
 
         // Both markers are placed 250 units above the ship when the rockets fire.
         director_script.SetForbiddenHeight(transform.position.y + 250, 1f);
@@ -95,10 +95,10 @@ public class RocketCog : MonoBehaviour
     {
         fire_particles.emit = false;
 
-        var __force__ = cforce.force;
+        var force = cforce.force;
         // After 2.5 s of thrust the force turns to -15, so the ship slows and falls before Break.
-        __force__.y = -15;
-        cforce.force = __force__;
+        force.y = -15;
+        cforce.force = force;
 
         Invoke("Break", 2.5f);
     }
@@ -112,36 +112,36 @@ public class RocketCog : MonoBehaviour
 
         // Range(0,10) gives 0..9; 0..4 becomes -1 and 5..9 becomes 1, a fair coin for the spin
         // direction.
-        var __random_val__ = UnityEngine.Random.Range(0, 10);
-        if (__random_val__ < 5)
+        var spin_direction = UnityEngine.Random.Range(0, 10);
+        if (spin_direction < 5)
         {
-            __random_val__ = -1;
+            spin_direction = -1;
         }
         else
         {
-            __random_val__ = 1;
+            spin_direction = 1;
         }
 
         if (transform.childCount == 2)
         {
-            var __mouser__ = (PlayerScript)mouse.GetComponent("PlayerScript");
-            __mouser__.MakeGroggy(0.7f);
-            __mouser__.grabbing                   = false;
-            __mouser__.SetFree();
+            var player_script = (PlayerScript)mouse.GetComponent("PlayerScript");
+            player_script.MakeGroggy(0.7f);
+            player_script.grabbing                = false;
+            player_script.SetFree();
             mouse.transform.parent                = null;
             mouse.rigidbody.isKinematic           = false;
             mouse.rigidbody.velocity              = new Vector3(0, 25, 0);
             // The player and the ship spin opposite ways, 5 and -5 rad/s.
-            mouse.rigidbody.angularVelocity       = new Vector3(0, 0, 5 * __random_val__);
-            __mouser__.ChangeState(PlayerScript.JUMPING);
+            mouse.rigidbody.angularVelocity       = new Vector3(0, 0, 5 * spin_direction);
+            player_script.ChangeState(PlayerScript.JUMPING);
             StatsManager.instance.Rockets();
         }
 
         renderer.material.mainTexture           = open_ship;
-        var __angular__                         = rigidbody.angularVelocity;
-        __angular__.z                           = -5 * __random_val__;
+        var angular_velocity                    = rigidbody.angularVelocity;
+        angular_velocity.z                      = -5 * spin_direction;
 
-        rigidbody.angularVelocity               = __angular__;
+        rigidbody.angularVelocity               = angular_velocity;
     }
 
     public virtual void CheckSmoke()

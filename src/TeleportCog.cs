@@ -54,7 +54,7 @@ public class TeleportCog : MonoBehaviour
             mouse.transform.localPosition       = new Vector3(0, 0.1f, 0.2f);
             mouse.transform.rotation            = Quaternion.identity;
 
-            var __mouser__ = (PlayerScript)mouse.GetComponent("PlayerScript");
+            var player_script = (PlayerScript)mouse.GetComponent("PlayerScript");
 
             // The child "Estela" is switched on for the trip; the code assumes it exists under the
             // player.
@@ -63,7 +63,7 @@ public class TeleportCog : MonoBehaviour
 
             renderer.material.mainTexture       = closed_cabine;
             mist_particles.Stop();
-            __mouser__.ChangeState(PlayerScript.TELEPORTING);
+            player_script.ChangeState(PlayerScript.TELEPORTING);
 
             Invoke("StartTeleportation", 2f);
         }
@@ -77,10 +77,10 @@ public class TeleportCog : MonoBehaviour
         {
             FXManager.instance.play("TELEPORT_SEND");
 
-            var m = (PlayerScript)mouse.GetComponent("PlayerScript");
+            var player_script = (PlayerScript)mouse.GetComponent("PlayerScript");
 
             // Groggy 10000 keeps control off until CompleteTeleportation sets 0.7.
-            m.MakeGroggy(10000);
+            player_script.MakeGroggy(10000);
 
             mouse.transform.parent              = null;
             mouse.rigidbody.isKinematic         = false;
@@ -89,13 +89,13 @@ public class TeleportCog : MonoBehaviour
             mouse_original_cforce               = mouse.rigidbody.constantForce.force.y;
             mouse.rigidbody.useGravity          = false;
 
-            var __force__                       = mouse.rigidbody.constantForce.force;
-            __force__.y                         = 0;
-            mouse.rigidbody.constantForce.force = __force__;
+            var force                           = mouse.rigidbody.constantForce.force;
+            force.y                             = 0;
+            mouse.rigidbody.constantForce.force = force;
 
-            var __velocity__                    = mouse.rigidbody.velocity;
-            __velocity__.y                      = 100;
-            mouse.rigidbody.velocity            = __velocity__;
+            var velocity                        = mouse.rigidbody.velocity;
+            velocity.y                          = 100;
+            mouse.rigidbody.velocity            = velocity;
 
             light_intensity                     = 1f;
         }
@@ -105,11 +105,11 @@ public class TeleportCog : MonoBehaviour
 
     public virtual void TeleportCabin()
     {
-        var __pos__                 = transform.position;
+        var pos                     = transform.position;
         // The cabin jumps 200 units up while the player flies at 100 units per second.
-        __pos__.y                   = transform.position.y + 200;
+        pos.y                       = transform.position.y + 200;
 
-        transform.position          = __pos__;
+        transform.position          = pos;
 
         director_script.SetForbiddenHeight(transform.position.y + 5, 1f);
         director_script.PlaceAnchorGear(transform.position + new Vector3(0, 5, 0));
@@ -145,14 +145,14 @@ public class TeleportCog : MonoBehaviour
     {
         FXManager.instance.play("TELEPORT_EXPLODE");
 
-        var __random_val__ = UnityEngine.Random.Range(0, 10);
-        if (__random_val__ < 5)
+        var spin_direction = UnityEngine.Random.Range(0, 10);
+        if (spin_direction < 5)
         {
-            __random_val__ = -1;
+            spin_direction = -1;
         }
         else
         {
-            __random_val__ = 1;
+            spin_direction = 1;
         }
 
         mouse_script.MakeGroggy(0.7f);
@@ -161,12 +161,12 @@ public class TeleportCog : MonoBehaviour
         mouse.transform.parent              = null;
         mouse.rigidbody.isKinematic         = false;
 
-        var __force__                       = mouse.rigidbody.constantForce.force;
-        __force__.y                         = mouse_original_cforce;
-        mouse.rigidbody.constantForce.force = __force__;
+        var force                           = mouse.rigidbody.constantForce.force;
+        force.y                             = mouse_original_cforce;
+        mouse.rigidbody.constantForce.force = force;
 
         mouse.rigidbody.velocity            = new Vector3(0, 25, 0);
-        mouse.rigidbody.angularVelocity     = new Vector3(0, 0, 5 * __random_val__);
+        mouse.rigidbody.angularVelocity     = new Vector3(0, 0, 5 * spin_direction);
 
         var trans = mouse.transform.Find("Estela");
         trans.gameObject.SetActive(false);
