@@ -18,14 +18,10 @@ public virtual IEnumerator ChangeDirection (){
 	while(true){
 		yield return new WaitForSeconds(20);
 		direction *= -1;
-		Vector3 newScale;
-		var flippedX = transform.localScale.x * -1;
-		Vector3 oldScale;
-		var scale = oldScale = transform.localScale;
-		float newX;
-		scale.x = newX = flippedX;
+		var scale = transform.localScale;
+		scale.x = transform.localScale.x * -1;
 		
-		transform.localScale = newScale = scale;
+		transform.localScale = scale;
 
 	}
 }

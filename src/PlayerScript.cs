@@ -374,10 +374,9 @@ public class PlayerScript : MonoBehaviour {
 			SmogScript s = (SmogScript)smog.GetComponent( "SmogScript" );
 			s.Fade();
 			float smog_y = smog.transform.position.y;
-			Vector3 new_height = transform.position;
 			// When dead the body is pinned to the smog height so it rides the smog while EndGame
 			// is pending.
-			transform.position = new_height = new Vector3(transform.position.x, smog_y, transform.position.z);
+			transform.position = new Vector3(transform.position.x, smog_y, transform.position.z);
 		}
 		else
 		{
@@ -395,8 +394,7 @@ public class PlayerScript : MonoBehaviour {
 			
 			// Keeps the player inside the shaft, x between -12 and 12.
 			float x_clamp = Mathf.Clamp(transform.position.x,-12,12);
-			Vector3 new_x = transform.position;
-			transform.position = new_x = new Vector3(x_clamp, new_x.y, new_x.z);
+			transform.position = new Vector3(x_clamp, transform.position.y, transform.position.z);
 				
 			if(tutorial)
 			{
@@ -415,9 +413,7 @@ public class PlayerScript : MonoBehaviour {
 			if(state == PlayerScript.JUMPING)
 			    if(transform.position.z != -0.3f)
 				{
-					float z_clamp = -0.3f;
-					Vector3 new_z = transform.position;
-					transform.position = new_z = new Vector3(new_z.x, new_z.y, z_clamp);
+					transform.position = new Vector3(transform.position.x, transform.position.y, -0.3f);
 				}
 			
 			if(state == PlayerScript.CLIMBING)
@@ -428,8 +424,7 @@ public class PlayerScript : MonoBehaviour {
 				{
 					// Porque sino queda rebotando
 					rigidbody.velocity = rigidbody.velocity*0;
-					float new_x_vel = 0;
-					rigidbody.velocity = new Vector3(new_x_vel, rigidbody.velocity.y, rigidbody.velocity.z);
+					rigidbody.velocity = new Vector3(0, rigidbody.velocity.y, rigidbody.velocity.z);
 					}
 				// At 75 per second, 50 units of climb last about 0.67 s; afterwards the climb
 				// force halves until climb_time goes negative.
@@ -503,9 +498,7 @@ public class PlayerScript : MonoBehaviour {
 				// Parenting to the cog makes the player spin with it; kinematic stops physics
 				// fighting that.
 				transform.parent = cog.transform;
-				float z_local = -0.15f;
-				Vector3 new_local_z = transform.localPosition;
-				transform.localPosition = new_local_z = new Vector3(new_local_z.x, new_local_z.y, z_local);
+				transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -0.15f);
 				ChangeState(PlayerScript.GRABBING_COG);
 				free = false;
 				tired = false;
@@ -580,14 +573,12 @@ public class PlayerScript : MonoBehaviour {
 		{
 			// Normal double jump keeps 90% of sideways speed and sets the vertical speed to
 			// DOUBLE_JUMP_VELOCITY, 20 by default.
-			float new_x = rigidbody.velocity.x*0.9f;
-			Vector3 new_y_old = rigidbody.velocity;
-			new_y_old.x = new_x;
-			rigidbody.velocity = new_y_old;
-			float new_y = DOUBLE_JUMP_VELOCITY;
-			Vector3 new_y_old2 = rigidbody.velocity;
-			new_y_old2.y = new_y;
-			rigidbody.velocity = new_y_old2;
+			Vector3 sideways = rigidbody.velocity;
+			sideways.x = rigidbody.velocity.x*0.9f;
+			rigidbody.velocity = sideways;
+			Vector3 upward = rigidbody.velocity;
+			upward.y = DOUBLE_JUMP_VELOCITY;
+			rigidbody.velocity = upward;
 			tired = true;
 			FXManager.instance.play("DOUBLEJUMP");
 			
@@ -602,24 +593,21 @@ public class PlayerScript : MonoBehaviour {
 			{
 				// Boost jump launches away from the side the player is on, at twice
 				// DOUBLE_JUMP_VELOCITY on both axes, 40 and 40 by default.
-				float new_x = DOUBLE_JUMP_VELOCITY*2;
-				Vector3 new_y_old = rigidbody.velocity;
-				new_y_old.x = new_x;
-				rigidbody.velocity = new_y_old;
+				Vector3 sideways = rigidbody.velocity;
+				sideways.x = DOUBLE_JUMP_VELOCITY*2;
+				rigidbody.velocity = sideways;
 				rigidbody.angularVelocity = new Vector3(0,0,-5);
 			}
 			else
 			{
-				float new_x = -DOUBLE_JUMP_VELOCITY*2;
-				Vector3 new_y_old = rigidbody.velocity;
-				new_y_old.x = new_x;
-				rigidbody.velocity = new_y_old;
+				Vector3 sideways = rigidbody.velocity;
+				sideways.x = -DOUBLE_JUMP_VELOCITY*2;
+				rigidbody.velocity = sideways;
 				rigidbody.angularVelocity = new Vector3(0,0,5);
 			}
-			float new_y = DOUBLE_JUMP_VELOCITY*2;
-			Vector3 new_y_old2 = rigidbody.velocity;
-			new_y_old2.y = new_y;
-			rigidbody.velocity = new_y_old2;
+			Vector3 upward = rigidbody.velocity;
+			upward.y = DOUBLE_JUMP_VELOCITY*2;
+			rigidbody.velocity = upward;
 			Instantiate(boostEffect, transform.position, Quaternion.identity);
 			estela_negra.gameObject.SetActive(true);
 			boostCounterGUI.text = "x "+boost;
