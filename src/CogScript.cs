@@ -9,7 +9,7 @@ public class CogScript : MonoBehaviour
     public virtual void Start()
     {
         // Without GlobalInstances the smog is looked up by the scene object name "Smog".
-        if (!(Boolean)GlobalInstances.instance)
+        if (!GlobalInstances.instance)
         {
             smog = GameObject.Find("Smog");
         }

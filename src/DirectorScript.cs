@@ -259,7 +259,7 @@ public class DirectorScript : MonoBehaviour
 		int change_gear_chance = (int) (25 + Mathf.Min(70, this.wall_height / 100));
 		// Plain, catapult, rocket and teleport gears are never repeated here; they always go back
 		// to the weighted draw.
-		if (!RuntimeServices.op_Member(((Object)this.last_gear_type).name, (System.Collections.IList)new string[]{
+		if (!RuntimeServices.op_Member(this.last_gear_type.name, new string[]{
 			"Cog",
 			"CatapultCogDummy",
 			"RocketCog",
@@ -296,23 +296,23 @@ public class DirectorScript : MonoBehaviour
 		}
 		// Teleport, rocket and catapult gears fall back to the plain cog if the previous gear was
 		// the same type or the player is still below the forbidden height.
-		if (((Object)this.gear_prefab[i]).name == "TeleportCog")
+		if (this.gear_prefab[i].name == "TeleportCog")
 		{
-			if ((((Object)this.last_gear_type).name == "TeleportCog") || this.player.position.y < this.forbidden_height)
+			if ((this.last_gear_type.name == "TeleportCog") || this.player.position.y < this.forbidden_height)
 			{
 				i = 0;
 			}
 		}
-		if (((Object)this.gear_prefab[i]).name == "RocketCog")
+		if (this.gear_prefab[i].name == "RocketCog")
 		{
-			if ((((Object)this.last_gear_type).name == "RocketCog") || this.player.position.y < this.forbidden_height)
+			if ((this.last_gear_type.name == "RocketCog") || this.player.position.y < this.forbidden_height)
 			{
 				i = 0;
 			}
 		}
-		if (((Object)this.gear_prefab[i]).name == "CatapultCogDummy")
+		if (this.gear_prefab[i].name == "CatapultCogDummy")
 		{
-			if ((((Object)this.last_gear_type).name == "CatapultCogDummy") || this.player.position.y < this.forbidden_height)
+			if ((this.last_gear_type.name == "CatapultCogDummy") || this.player.position.y < this.forbidden_height)
 			{
 				i = 0;
 			}
@@ -350,7 +350,7 @@ public class DirectorScript : MonoBehaviour
 		GameObject new_gear = (GameObject) Object.Instantiate(gear, new Vector3(horizontal, height, 0), Quaternion.identity);
 		Transform prefab = null;
 		// Gear sizing, positioning and further instantiation
-		string gear_name = ((Object)gear).name;
+		string gear_name = gear.name;
 		if (gear_name == "Cog")
 		{
 			new_gear.transform.localScale = new Vector3(size, size, size);

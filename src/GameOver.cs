@@ -132,7 +132,7 @@ public class GameOver : MonoBehaviour
 			PlayerPrefs.SetInt("Highscore", this.final_score);
 			this.Invoke("NewHighScore", 0.5f);
 		}
-		else if (this.use_online_scores && (bool) this.tell_geosophic && this.previous_username != "Nobody")
+		else if (this.use_online_scores && this.tell_geosophic && this.previous_username != "Nobody")
 		{
 			this.tell_geosophic.SendMessage("SendScore");
 		}
@@ -177,13 +177,13 @@ public class GameOver : MonoBehaviour
 					if (this.use_online_scores)
 					{
 						this.wisdomGUI.text = "Updating nickname...";
-						if ((bool) this.tell_geosophic)
+						if (this.tell_geosophic)
 						{
 							this.tell_geosophic.SendMessage("SetNickname", this.keyboard.text);
 						}
 					}
 				}
-				else if (this.use_online_scores && (bool) this.tell_geosophic)
+				else if (this.use_online_scores && this.tell_geosophic)
 				{
 					this.wisdomGUI.text = "Updating highscore...";
 					this.tell_geosophic.SendMessage("SendScore");

@@ -13,7 +13,7 @@ public class HalfCog : MonoBehaviour
     {
         turnLeft = true;
 
-        if (!(Boolean)GlobalInstances.instance)
+        if (!GlobalInstances.instance)
         {
             smog = GameObject.Find("Smog");
         }

@@ -44,7 +44,7 @@ public class MainMenuScript : MonoBehaviour
     {
         // Integer scale factor from a 480-wide layout: 960 wide gives 2, while 800 truncates to 1
         // and anything below 480 gives 0, collapsing every scaled rect.
-        fx = (int)((float)Screen.width / 480f);
+        fx = (int)(Screen.width / 480f);
         // Both axes use the width factor so the layout keeps its 480 by 320 aspect.
         fy = fx;
         state = "NOTHING";

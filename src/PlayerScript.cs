@@ -267,7 +267,7 @@ public class PlayerScript : MonoBehaviour {
 	}
 
 	public void  horizontal_flip ( bool looking_right  ){
-		((SpriteAnimationSheet)animation_script).HorizontalMirror( looking_right );
+		animation_script.HorizontalMirror( looking_right );
 		looking_left = !looking_right;
 		}
 

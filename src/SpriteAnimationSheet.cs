@@ -49,10 +49,10 @@ public class SpriteAnimationSheet : MonoBehaviour {
 			anim_index = 0;
 		
 		// x' = x/texture_size_x, y' = y/texture_size_y	
-			float p_width = (float)current_anim[anim_index].z/sprite_sheet.width;
-			float p_height = (float)current_anim[anim_index].w/sprite_sheet.height;
-			float p_x = (float)current_anim[anim_index].x/sprite_sheet.width;
-			float p_y = (float)current_anim[anim_index].y/sprite_sheet.height; 
+			float p_width = current_anim[anim_index].z/sprite_sheet.width;
+			float p_height = current_anim[anim_index].w/sprite_sheet.height;
+			float p_x = current_anim[anim_index].x/sprite_sheet.width;
+			float p_y = current_anim[anim_index].y/sprite_sheet.height; 
 			
 			if (vertical_mirror)
 				p_y = 1-p_y-p_height;
