@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -132,7 +131,7 @@ public class FXManager : MonoBehaviour
 		}
 		else
 		{
-			print(RuntimeServices.op_Addition("Unkown FX: ", sound));
+			print("Unkown FX: " + sound);
 		}
 	}
 	

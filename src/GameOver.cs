@@ -115,13 +115,13 @@ public class GameOver : MonoBehaviour
 		StatsManager.instance.StoreStats();
 		if (prisoners != 0)
 		{
-			this.scoreGUI.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(score.ToString(), " m. x "), prisoners.ToString()), " prisoners");
+			this.scoreGUI.text = score.ToString() + " m. x " + prisoners.ToString() + " prisoners";
 		}
 		else
 		{
-			this.scoreGUI.text = RuntimeServices.op_Addition(score.ToString(), " m.");
+			this.scoreGUI.text = score.ToString() + " m.";
 		}
-		this.totalScoreGUI.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Total: ", this.final_score.ToString()), " points!");
+		this.totalScoreGUI.text = "Total: " + this.final_score.ToString() + " points!";
 		this.wisdomGUI.text = this.game_over_text;
 		this.tell_geosophic = GameObject.Find("GameOverTellGeosophic");
 		this.previous_username = PlayerPrefs.GetString("Playername", "Nobody");

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript runtime pieces the converted scripts call:
-// Boo.Lang.Runtime.RuntimeServices (dynamic equality, coercion, + and "in") and
+// Boo.Lang.Runtime.RuntimeServices (dynamic equality, coercion and "in") and
 // UnityScript.Lang.Array (a growable list).
 using System;
 using System.Collections;
@@ -21,8 +21,6 @@ namespace Boo.Lang.Runtime
             for (int i = 0; i < a.Length; i++) if (!object.Equals(a.GetValue(i), b.GetValue(i))) return false;
             return true;
         }
-
-        public static string op_Addition(string a, object b) { return a + b; }
 
         public static bool op_Member(object item, IList list) { return list.Contains(item); }
     }
