@@ -60,72 +60,71 @@ public class FXManager : MonoBehaviour
 	/// </summary>
 	public virtual void play(string sound)
 	{
-		string sound_name = sound;
-		if (sound_name == "JUMP")
+		if (sound == "JUMP")
 		{
 			this.audio.PlayOneShot(this.jump_clip);
 		}
-		else if (sound_name == "GRAB")
+		else if (sound == "GRAB")
 		{
 			this.audio.PlayOneShot(this.grab_clip);
 		}
-		else if (sound_name == "CLIMB")
+		else if (sound == "CLIMB")
 		{
 			this.audio.PlayOneShot(this.climb_clip);
 		}
-		else if (sound_name == "DOUBLEJUMP")
+		else if (sound == "DOUBLEJUMP")
 		{
 			this.audio.PlayOneShot(this.doubleJump_clip);
 		}
-		else if (sound_name == "BOOSTJUMP")
+		else if (sound == "BOOSTJUMP")
 		{
 			this.audio.PlayOneShot(this.boostJump_clip);
 		}
-		else if (sound_name == "DEATH")
+		else if (sound == "DEATH")
 		{
 			this.audio.PlayOneShot(this.death_clip);
 		}
-		else if (sound_name == "FREE")
+		else if (sound == "FREE")
 		{
 			this.audio.PlayOneShot(this.free_clip);
 		}
-		else if (sound_name == "CATAPULT")
+		else if (sound == "CATAPULT")
 		{
 			this.audio.PlayOneShot(this.catapult_clip);
 		}
-		else if (sound_name == "ROCKET_START")
+		else if (sound == "ROCKET_START")
 		{
 			this.audio.PlayOneShot(this.rocket_start_clip);
 		}
-		else if (sound_name == "ROCKET_ROCKETS")
+		else if (sound == "ROCKET_ROCKETS")
 		{
 			this.audio.PlayOneShot(this.rocket_rockets_clip);
 		}
-		else if (sound_name == "ROCKET_BREAK")
+		else if (sound == "ROCKET_BREAK")
 		{
 			this.audio.PlayOneShot(this.rocket_break_clip);
 		}
-		else if (sound_name == "TELEPORT_START")
+		else if (sound == "TELEPORT_START")
 		{
 			this.audio.PlayOneShot(this.teleport_start_clip);
 		}
-		else if (sound_name == "TELEPORT_SEND")
+		else if (sound == "TELEPORT_SEND")
 		{
 			this.audio.PlayOneShot(this.teleport_send_clip);
 		}
-		else if (sound_name == "TELEPORT_RECEIVE")
+		else if (sound == "TELEPORT_RECEIVE")
 		{
 			this.audio.PlayOneShot(this.teleport_receive_clip);
 		}
-		else if (sound_name == "TELEPORT_EXPLODE")
+		else if (sound == "TELEPORT_EXPLODE")
 		{
 			this.audio.PlayOneShot(this.teleport_explode_clip);
 		}
-		else if (sound_name == "COG_BREAKS")
+		else if (sound == "COG_BREAKS")
 		{
 			this.audio.PlayOneShot(this.cog_breaks_clip);
 		}
-		else if (sound_name == "HIGHSCORE")
+		else if (sound == "HIGHSCORE")
 		{
 			this.audio.PlayOneShot(this.highscore_clip);
 		}

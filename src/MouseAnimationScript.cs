@@ -25,8 +25,7 @@ public virtual void  SetAnimation ( object  anim  ){
 	if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(current_anim_name, anim)) return;
 		
 	current_frame = 0;
-			object animName = anim;
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "still"))
+		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "still"))
 		{
 			current_anim = still_anim;
 			looping = true;
@@ -34,7 +33,7 @@ public virtual void  SetAnimation ( object  anim  ){
 		}
 		else
 		{
-			if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "jump"))
+			if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "jump"))
 			{
 				current_anim = jump_anim;
 				// Jump and climb also set the object's scale, to 2 and 3; the other animations
@@ -45,7 +44,7 @@ public virtual void  SetAnimation ( object  anim  ){
 			}
 			else
 			{
-				if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "land"))
+				if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "land"))
 				{
 					current_anim = land_anim;
 					looping = false;
@@ -53,13 +52,13 @@ public virtual void  SetAnimation ( object  anim  ){
 				}
 				else
 				{
-					if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "teleport"))
+					if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "teleport"))
 					{
 						current_anim = teleport_anim;
 						looping = true;
 						frame_lapse = 1;
 					}
-					else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "climb")) {
+					else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "climb")) {
 						current_anim = climb_anim;
 						transform.localScale = new Vector3(3, 3, 3);
 						looping = true;
@@ -68,20 +67,16 @@ public virtual void  SetAnimation ( object  anim  ){
 				}
 			}
 		}
-	{
-		object value;
-		// The name is stored even when it matched none of the branches, while current_anim stays
-		// on the previous animation.
-		current_anim_name = (string)((value = anim) is string ? value : Boo.Lang.Runtime.RuntimeServices.Coerce(value, typeof(string)));
-	}
+	// The name is stored even when it matched none of the branches, while current_anim stays
+	// on the previous animation.
+	current_anim_name = (anim is string) ? (string)anim : (string)Boo.Lang.Runtime.RuntimeServices.Coerce(anim, typeof(string));
 }
 
 public virtual void  AnimationEndReached (){
-	var anim = current_anim;
-	if(Boo.Lang.Runtime.RuntimeServices.op_Equality(anim, jump_anim))
+	if(Boo.Lang.Runtime.RuntimeServices.op_Equality(current_anim, jump_anim))
 		current_frame--;
 	else
-		if(Boo.Lang.Runtime.RuntimeServices.op_Equality(anim, land_anim))
+		if(Boo.Lang.Runtime.RuntimeServices.op_Equality(current_anim, land_anim))
 			SetAnimation("still");
 }
 

@@ -34,25 +34,24 @@ public override void  SetAnimation ( object  anim  ){
 	// Repeating the current animation keeps its progress; any other name restarts at index 0.
 	if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(current_anim_name, anim)) return;
 
-	object animName = anim;
-	if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "still")) {
+	if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "still")) {
 		current_anim = still_anim;
 		looping = true;
 		frame_lapse = 1;
 	}
 	else {
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "jump")) {
+		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "jump")) {
 			current_anim = jump_anim;
 			looping = true;
 			frame_lapse = 1;
 		} else
-			if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "teleport")) {
+			if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "teleport")) {
 				current_anim = teleport_anim;
 				looping = true;
 				frame_lapse = 1;
 			}
 			 else
-				if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(animName, "climb")) {
+				if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "climb")) {
 					current_anim = climb_anim;
 					looping = true;
 					frame_lapse = 1;
@@ -60,9 +59,6 @@ public override void  SetAnimation ( object  anim  ){
 	}
 
 	anim_index = 0;
-	{
-		object value;
-		current_anim_name = (string)((value = anim) is string ? value : Boo.Lang.Runtime.RuntimeServices.Coerce(value, typeof(string)));
-	}
+	current_anim_name = (anim is string) ? (string)anim : (string)Boo.Lang.Runtime.RuntimeServices.Coerce(anim, typeof(string));
 }
 }

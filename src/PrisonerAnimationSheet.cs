@@ -75,8 +75,7 @@ public class PrisonerAnimationSheet : SpriteAnimationSheet {
 		if( Boo.Lang.Runtime.RuntimeServices.EqualityOperator(current_anim_name, anim) )
 			return;
 		
-		object tdSwitchVariable = anim;
-		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(tdSwitchVariable, "move"))
+		if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(anim, "move"))
 		{
 			current_anim = move_anim;
 			frame_lapse=(int) animation_lengths[0];

@@ -98,15 +98,13 @@ public class StatsManager : MonoBehaviour {
 		
 		// The float is compared with the int constants through implicit conversion, and the
 		// whole-number values compare exactly.
-		float a = last_cog_type;
-				
-		if(a == ICECOG)
+		if(last_cog_type == ICECOG)
 			total_deathsAfterIce++;
-		else if(a == BOMBCOG)
+		else if(last_cog_type == BOMBCOG)
 			total_deathsAfterBomb++;
-		else if(a == FALLINGCOG)
+		else if(last_cog_type == FALLINGCOG)
 			total_deathsAfterFall++;
-		else if(a == WALL)
+		else if(last_cog_type == WALL)
 			total_deathsAfterWall++;
 				
 	}
