@@ -110,7 +110,7 @@ public class DirectorScript : MonoBehaviour
 	
 	public virtual void PlaceInterWall(int wall_type, Vector3 pos, bool invert)
 	{
-		GameObject g = (GameObject) Object.Instantiate(this.interwall_prefab[wall_type], new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, 270)));
+		GameObject g = (GameObject) Object.Instantiate(this.interwall_prefab[wall_type], pos, Quaternion.Euler(new Vector3(0, 0, 270)));
 		g.name = "Wall";
 		g.transform.parent = this.wall_placeholder;
 		if (invert)
@@ -209,7 +209,7 @@ public class DirectorScript : MonoBehaviour
 
 	public virtual void PlaceWall(int wall_type, Vector3 pos)
 	{
-		GameObject g = (GameObject) Object.Instantiate(this.wall_prefab[wall_type], new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, 270)));
+		GameObject g = (GameObject) Object.Instantiate(this.wall_prefab[wall_type], pos, Quaternion.Euler(new Vector3(0, 0, 270)));
 		g.name = "Wall";
 		g.transform.parent = this.wall_placeholder;
 		// Only the back wall at z 40 gets decals; the two side walls never do.
@@ -244,10 +244,9 @@ public class DirectorScript : MonoBehaviour
 		{
 			return;
 		}
-		GameObject decal = null;
 		// The x range shrinks by half the size on each side so the decal stays within plus or
 		// minus 15.
-		decal = (GameObject) Object.Instantiate(this.decal_prefab[Random.Range(0, this.decal_prefab.Length)], new Vector3(Random.Range(-15 + size * 0.5f, 15 - size * 0.5f), wall_pos.y + Random.Range(-20, 20), 24.5f), Quaternion.Euler(new Vector3(0, 0, 0)));
+		GameObject decal = (GameObject) Object.Instantiate(this.decal_prefab[Random.Range(0, this.decal_prefab.Length)], new Vector3(Random.Range(-15 + size * 0.5f, 15 - size * 0.5f), wall_pos.y + Random.Range(-20, 20), 24.5f), Quaternion.identity);
 		decal.transform.localScale = new Vector3(size, size, size);
 		decal.transform.parent = parent_obj;
 	}
@@ -285,11 +284,11 @@ public class DirectorScript : MonoBehaviour
 		// The weighted pick walks the cumulative weights. For example, with weights 5 and 3 and a
 		// draw of 6, the sum reaches 8 > 6 at index 1.
 		int gear_number = Random.Range(0, upper_bound);
-		int index = 0;
+		int weight_sum = 0;
 		for (i = 0; i <= this.fortune_wheel_max - 1; i++)
 		{
-			index += (int) this.fortune_wheel[i];
-			if (index > gear_number)
+			weight_sum += (int) this.fortune_wheel[i];
+			if (weight_sum > gear_number)
 			{
 				break;
 			}
@@ -348,7 +347,7 @@ public class DirectorScript : MonoBehaviour
 		// Keeps the whole gear inside x plus or minus 11.5.
 		float horizontal = Random.Range(-11.5f + r, 11.5f - r);
 		GameObject new_gear = (GameObject) Object.Instantiate(gear, new Vector3(horizontal, height, 0), Quaternion.identity);
-		Transform prefab = null;
+		Transform inner_cog = null;
 		// Gear sizing, positioning and further instantiation
 		string gear_name = gear.name;
 		if (gear_name == "Cog")
@@ -367,8 +366,8 @@ public class DirectorScript : MonoBehaviour
 		{
 			new_gear.name = "Cog";
 			new_gear.transform.localScale = new Vector3(size, size, size);
-			prefab = new_gear.transform.Find("Cog");
-			prefab.rigidbody.angularVelocity = new Vector3(0, 0, 0);
+			inner_cog = new_gear.transform.Find("Cog");
+			inner_cog.rigidbody.angularVelocity = Vector3.zero;
 			// The catapult's inner cog does not spin; a plain anchor gear is placed 25 units above
 			// it, and that anchor sets a new forbidden height.
 			this.PlaceAnchorGear(new_gear.transform.position + new Vector3(0, 25, 0));
@@ -382,12 +381,12 @@ public class DirectorScript : MonoBehaviour
 			// The parent is scaled by 2/r and the child by size*r/2, so the combined scale is
 			// size.
 			new_gear.transform.localScale = 2 * new Vector3(1 / r, 1 / r, 1 / r);
-			prefab = new_gear.transform.Find("Cog");
-			prefab.animation["Drakar"].time = Random.Range(0, 100);
-			prefab.transform.localScale = 0.5f * new Vector3(size * r, size * r, size * r);
-			prefab.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
+			inner_cog = new_gear.transform.Find("Cog");
+			inner_cog.animation["Drakar"].time = Random.Range(0, 100);
+			inner_cog.transform.localScale = 0.5f * new Vector3(size * r, size * r, size * r);
+			inner_cog.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
 			// Raises the recorded height so the next gear clears this moving gear's reach.
-			height += prefab.renderer.bounds.size.y * 0.6f;
+			height += inner_cog.renderer.bounds.size.y * 0.6f;
 		}
 		else if (gear_name == "ExplodingCog")
 		{
@@ -408,10 +407,10 @@ public class DirectorScript : MonoBehaviour
 			gear_position.x = 0;
 			new_gear.transform.position = gear_position;
 			new_gear.transform.localScale = 2 * new Vector3(1 / r, 1 / r, 1 / r);
-			prefab = new_gear.transform.Find("Cog");
-			prefab.animation["Horizontal"].time = Random.Range(0, 100);
-			prefab.transform.localScale = 0.5f * new Vector3(size * r, size * r, size * r);
-			prefab.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
+			inner_cog = new_gear.transform.Find("Cog");
+			inner_cog.animation["Horizontal"].time = Random.Range(0, 100);
+			inner_cog.transform.localScale = 0.5f * new Vector3(size * r, size * r, size * r);
+			inner_cog.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
 		}
 		else if (gear_name == "IceCog")
 		{
@@ -434,11 +433,11 @@ public class DirectorScript : MonoBehaviour
 		else if (gear_name == "VerticalCogDummy")
 		{
 			new_gear.name = "Cog";
-			prefab = new_gear.transform.Find("Cog");
-			prefab.animation["Vertical"].time = Random.Range(0, 100);
-			prefab.transform.localScale = new Vector3(size, size, size);
-			prefab.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
-			height += prefab.renderer.bounds.size.y;
+			inner_cog = new_gear.transform.Find("Cog");
+			inner_cog.animation["Vertical"].time = Random.Range(0, 100);
+			inner_cog.transform.localScale = new Vector3(size, size, size);
+			inner_cog.rigidbody.angularVelocity = new Vector3(0, 0, this.gear_dir * this.ROTATION_SPEED);
+			height += inner_cog.renderer.bounds.size.y;
 		}
 		// last_gear_height may include the extra clearance added for moving gears, not only the
 		// spawn position.

@@ -542,10 +542,10 @@ public class PlayerScript : MonoBehaviour {
 
 			// The cross of the offset and the spin axis gives the tangential direction, so the
 			// player leaves at a tangent at JUMP_FORCE speed.
-			Vector3 radial = Vector3.Cross(transform.parent.position-avg_pos,transform.parent.rigidbody.angularVelocity);
+			Vector3 tangent = Vector3.Cross(transform.parent.position-avg_pos,transform.parent.rigidbody.angularVelocity);
 			
 			rigidbody.isKinematic = false;
-			rigidbody.velocity = radial.normalized * JUMP_FORCE;
+			rigidbody.velocity = tangent.normalized * JUMP_FORCE;
 			rigidbody.angularVelocity = transform.parent.rigidbody.angularVelocity;
 			transform.parent = null;
 			free = true;

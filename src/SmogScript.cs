@@ -65,12 +65,11 @@ public class SmogScript : MonoBehaviour
 			smog_height = player.position.y - max_distance;
 			
 		
-		float value;
-		value = Camera.main.transform.position.y - transform.position.y;
+		float camera_distance = Camera.main.transform.position.y - transform.position.y;
 		
 		// Volume rises as the camera nears the smog, with the lerp reaching max_volume at distance
 		// 0 and 0 at three quarters of max_distance.
-		if(value <= max_distance*0.75f)
+		if(camera_distance <= max_distance*0.75f)
 		{
 			//  glitch!
 			if(first_time)
@@ -78,7 +77,7 @@ public class SmogScript : MonoBehaviour
  			
 			float normalized = 1;
 			if(max_distance != 0)
-				normalized = value/(max_distance*0.75f);
+				normalized = camera_distance/(max_distance*0.75f);
 			
 				// Squaring makes the volume fall off faster near the edge of the range.
 				normalized*=normalized;
